@@ -1,0 +1,9 @@
+namespace PELDEBEX.Client.Workstation.ScanStation
+{
+	public enum EditMode
+	{
+		Disabled,
+		Rename,
+		NewDocument
+	}
+}
