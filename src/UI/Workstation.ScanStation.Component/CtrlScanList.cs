@@ -6,16 +6,12 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using PELDEBEX.Library.FormLibrary;
 using PELDEBEX.Client.Global;
-using PELDEBEX.Client.Workstation.Properties;
 using DevExpress.Dialogs.Core.View;
-using DevExpress.XtraDialogs.FileExplorerExtensions;
 using Timer = System.Timers.Timer;
 
 using System.Reflection;
 using Microsoft.Extensions.Logging;
-using PELDEBEX.Client.Entity;
 using PELDEBEX.Utils.Common;
-using DevExpress.XtraEditors.DXErrorProvider;
 using System.Threading.Tasks;
 
 namespace PELDEBEX.Client.Workstation.ScanStation

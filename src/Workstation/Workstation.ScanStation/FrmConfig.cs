@@ -250,7 +250,7 @@ namespace PELDEBEX.Client.Workstation.ScanStation
             Controls.Add(m_pnlMain);
             Controls.Add(m_panelTitle);
             FormBorderStyle = FormBorderStyle.FixedSingle;
-            Icon = (Icon) resources.GetObject(StringLookup.StringLookup.GetString(604));
+            Icon = (System.Drawing.Icon) resources.GetObject(StringLookup.StringLookup.GetString(604));
             MaximizeBox = false;
             MinimizeBox = false;
             Name = StringLookup.StringLookup.GetString(4950);

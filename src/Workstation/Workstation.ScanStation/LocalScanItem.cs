@@ -31,7 +31,7 @@ namespace PELDEBEX.Client.Workstation.ScanStation
 
         public LocalScanItem(string scanFilename)
         {
-            m_scanFilename = scanFilename;
+            ScanFilename = scanFilename;
         }
 
         /// <summary>

@@ -6,20 +6,17 @@ using System.IO;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using DevExpress.Dialogs.Core.View;
-using DevExpress.Utils.Menu;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
 using DevExpress.XtraEditors;
 using Microsoft.Extensions.Logging;
 using PdfMergeModels;
 using PdfMergeWorkers;
-using PELDEBEX.Access.Cache.Shared;
 using PELDEBEX.Client.Access.Cache.Shared;
 using PELDEBEX.Client.Config;
 using PELDEBEX.Client.Framework;
 using PELDEBEX.Client.Framework.Business;
 using PELDEBEX.Client.Framework.DragDrop;
-using PELDEBEX.Client.Framework.Entity.UserList.EventArgs;
 using PELDEBEX.Client.Framework.Main.BusinessPanel.EventArgs;
 using PELDEBEX.Client.Framework.Scan.Preview.EventArgs;
 using PELDEBEX.Client.Framework.Windows.DragItems;
@@ -255,7 +252,7 @@ namespace PELDEBEX.Client.Workstation.ScanStation
             var mergeArgs = new PdfMergeArgs
             {
                 InputFiles = files,
-                OutputPath = Path.Combine(this.m_parentFolder, CreateFilename(this.m_parentFolder, ".mht"))
+                OutputPath = Path.Combine(this.m_parentFolder, CreateFilename(this.m_parentFolder, ".pdf"))
             };
 
             var mergeWorker = new PdfMergeWorker();

@@ -1,6 +1,5 @@
 using System.IO;
 using PELDEBEX.Client.Global;
-using PELDEBEX.Client.Workstation.Properties;
 using DevExpress.Dialogs.Core.View;
 using System.Timers;
 using PELDEBEX.Utils.Common;

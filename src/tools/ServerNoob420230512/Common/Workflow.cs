@@ -17,7 +17,6 @@ using PELDEBEX.ServerCluster.Relation;
 using PELDEBEX.ServerCluster.Server;
 using PELDEBEX.Client.Framework.Business;
 using PELDEBEX.Client.Language;
-using PELDEBEX.Library.ClientLibrary;
 using PELDEBEX.Library.FormLibrary;
 
 namespace PELDEBEX.Client.Workstation.ScanStation.TorsaRix
