@@ -198,17 +198,10 @@ namespace DevExpress.XtraEditors.Repository
 
         private TextBox Box => (TextBox)Owner;
 
-        /// <summary>
-        /// False lets the height be set (a multiline box, as a single-line one keeps its font height).
-        /// </summary>
         public bool AutoHeight
         {
-            get => !Box.Multiline;
-            set
-            {
-                Box.Multiline = !value;
-                Box.AutoSize = value;
-            }
+            get => Box.AutoSize;
+            set => Box.AutoSize = value;
         }
 
         public BorderStyles BorderStyle

@@ -12,22 +12,20 @@ namespace PELDEBEX.Library.AutoCompleteTextbox
     /// </summary>
     public class AutoCompleteTextBox : TextEdit
     {
-        private const int MaxVisibleItems = 8;
-
-        private readonly PopupList m_list;
+        private readonly PopupList m_list = new PopupList { Name = "lstAutoComplete", Visible = false, TabStop = false, DrawMode = DrawMode.OwnerDrawFixed, IntegralHeight = false };
         private bool m_settingText;
 
         public AutoCompleteTextBox()
         {
-            Items = new AutoCompleteEntryCollection();
-            PopupBorderStyle = BorderStyle.FixedSingle;
-            PopupSelectionBackColor = SystemColors.Highlight;
-            PopupSelectionForeColor = SystemColors.HighlightText;
-
-            m_list = new PopupList { Name = "lstAutoComplete", Visible = false, TabStop = false, DrawMode = DrawMode.OwnerDrawFixed, IntegralHeight = false };
             m_list.DrawItem += List_DrawItem;
-            m_list.MouseClick += List_MouseClick;
-
+            m_list.MouseClick += (s, e) =>
+            {
+                var index = m_list.IndexFromPoint(e.Location);
+                if (index >= 0)
+                {
+                    TakeEntry((AutoCompleteEntry)m_list.Items[index]);
+                }
+            };
             TextChanged += (s, e) =>
             {
                 if (!m_settingText)
@@ -35,27 +33,8 @@ namespace PELDEBEX.Library.AutoCompleteTextbox
                     UpdatePopup();
                 }
             };
-            KeyDown += (s, e) =>
-            {
-                if (HandleKey(e.KeyData))
-                {
-                    e.Handled = true;
-                    e.SuppressKeyPress = true;
-                }
-            };
-            Leave += (s, e) =>
-            {
-                if (IsHandleCreated)
-                {
-                    BeginInvoke(new Action(() =>
-                    {
-                        if (!m_list.Focused && !ContainsFocus)
-                        {
-                            HidePopup();
-                        }
-                    }));
-                }
-            };
+            KeyDown += (s, e) => e.Handled = e.SuppressKeyPress = HandleKey(e.KeyData);
+            Leave += (s, e) => m_list.Visible = false;
         }
 
         /// <summary>
@@ -66,18 +45,18 @@ namespace PELDEBEX.Library.AutoCompleteTextbox
         /// <summary>
         /// The entries to suggest.
         /// </summary>
-        public AutoCompleteEntryCollection Items { get; set; }
+        public AutoCompleteEntryCollection Items { get; set; } = new AutoCompleteEntryCollection();
 
-        public BorderStyle PopupBorderStyle { get; set; }
+        public BorderStyle PopupBorderStyle { get; set; } = BorderStyle.FixedSingle;
 
         /// <summary>
         /// Offset of the popup list from the editor's bottom left corner.
         /// </summary>
         public Point PopupOffset { get; set; }
 
-        public Color PopupSelectionBackColor { get; set; }
+        public Color PopupSelectionBackColor { get; set; } = SystemColors.Highlight;
 
-        public Color PopupSelectionForeColor { get; set; }
+        public Color PopupSelectionForeColor { get; set; } = SystemColors.HighlightText;
 
         /// <summary>
         /// Width of the popup list; the editor's width when not positive.
@@ -117,16 +96,11 @@ namespace PELDEBEX.Library.AutoCompleteTextbox
                 case Keys.Up:
                     m_list.SelectedIndex = Math.Max(m_list.SelectedIndex - 1, 0);
                     return true;
-                case Keys.Enter:
-                    if (m_list.SelectedItem == null)
-                    {
-                        return false;
-                    }
-
+                case Keys.Enter when m_list.SelectedItem != null:
                     TakeEntry((AutoCompleteEntry)m_list.SelectedItem);
                     return true;
                 case Keys.Escape:
-                    HidePopup();
+                    m_list.Visible = false;
                     return true;
                 default:
                     return false;
@@ -134,36 +108,19 @@ namespace PELDEBEX.Library.AutoCompleteTextbox
         }
 
         /// <summary>
-        /// The text before the part being typed: everything up to the last "; " when entries are separated by semicolons.
+        /// Where the part being typed starts: after the last ';' when entries are separated by semicolons.
         /// </summary>
-        private string GetPrefix()
-        {
-            var index = AppendSemicolon ? Text.LastIndexOf(';') : -1;
-            return index < 0 ? string.Empty : Text.Substring(0, index + 1) + " ";
-        }
-
-        private string GetTyped()
-        {
-            var index = AppendSemicolon ? Text.LastIndexOf(';') : -1;
-            return Text.Substring(index + 1).TrimStart();
-        }
+        private int TypedStart => AppendSemicolon ? Text.LastIndexOf(';') + 1 : 0;
 
         private void UpdatePopup()
         {
-            var typed = GetTyped();
+            var typed = Text.Substring(TypedStart).TrimStart();
             var form = FindForm();
-            if (typed.Length == 0 || Items == null || form == null || !ContainsFocus)
-            {
-                HidePopup();
-                return;
-            }
-
-            var matches = Items.Where(entry => entry.MatchStrings != null &&
-                                               entry.MatchStrings.Any(m => m != null && m.StartsWith(typed, StringComparison.OrdinalIgnoreCase)))
+            var matches = Items?.Where(entry => entry.MatchStrings?.Any(m => m != null && m.StartsWith(typed, StringComparison.OrdinalIgnoreCase)) == true)
                 .Cast<object>().ToArray();
-            if (matches.Length == 0)
+            m_list.Visible = false;
+            if (typed.Length == 0 || form == null || !ContainsFocus || matches == null || matches.Length == 0)
             {
-                HidePopup();
                 return;
             }
 
@@ -172,30 +129,15 @@ namespace PELDEBEX.Library.AutoCompleteTextbox
                 form.Controls.Add(m_list);
             }
 
-            m_list.BeginUpdate();
             m_list.Items.Clear();
             m_list.Items.AddRange(matches);
-            m_list.EndUpdate();
-
             m_list.BorderStyle = PopupBorderStyle;
             m_list.ItemHeight = Font.Height + 2;
-            var border = PopupBorderStyle == BorderStyle.None ? 0 : 4;
-            var size = new Size(PopupWidth > 0 ? PopupWidth : Width, m_list.ItemHeight * Math.Min(matches.Length, MaxVisibleItems) + border);
             var location = form.PointToClient(PointToScreen(new Point(PopupOffset.X, Height + PopupOffset.Y)));
-            if (location.Y + size.Height > form.ClientSize.Height)
-            {
-                // No room below: open above the editor.
-                location.Y = form.PointToClient(PointToScreen(Point.Empty)).Y - size.Height;
-            }
-
-            m_list.Bounds = new Rectangle(location, size);
+            var height = m_list.ItemHeight * Math.Min(matches.Length, 8) + (PopupBorderStyle == BorderStyle.None ? 0 : 4);
+            m_list.Bounds = new Rectangle(location, new Size(PopupWidth > 0 ? PopupWidth : Width, height));
             m_list.Visible = true;
             m_list.BringToFront();
-        }
-
-        private void HidePopup()
-        {
-            m_list.Visible = false;
         }
 
         /// <summary>
@@ -203,34 +145,14 @@ namespace PELDEBEX.Library.AutoCompleteTextbox
         /// </summary>
         private void TakeEntry(AutoCompleteEntry entry)
         {
-            var value = entry.MatchStrings != null && entry.MatchStrings.Length > 0 ? entry.MatchStrings[0] : entry.DisplayName;
+            var value = entry.MatchStrings?.Length > 0 ? entry.MatchStrings[0] : entry.DisplayName;
+            var start = TypedStart;
             m_settingText = true;
-            try
-            {
-                Text = GetPrefix() + value + (AppendSemicolon ? "; " : string.Empty);
-            }
-            finally
-            {
-                m_settingText = false;
-            }
-
-            HidePopup();
+            Text = Text.Substring(0, start) + (start > 0 ? " " : string.Empty) + value + (AppendSemicolon ? "; " : string.Empty);
+            m_settingText = false;
+            m_list.Visible = false;
             Focus();
-            var textBox = (object)this as TextBoxBase ?? Controls.OfType<TextBoxBase>().FirstOrDefault();
-            if (textBox != null)
-            {
-                textBox.SelectionStart = textBox.TextLength;
-                textBox.SelectionLength = 0;
-            }
-        }
-
-        private void List_MouseClick(object sender, MouseEventArgs e)
-        {
-            var index = m_list.IndexFromPoint(e.Location);
-            if (index >= 0)
-            {
-                TakeEntry((AutoCompleteEntry)m_list.Items[index]);
-            }
+            Select(Text.Length, 0);
         }
 
         private void List_DrawItem(object sender, DrawItemEventArgs e)

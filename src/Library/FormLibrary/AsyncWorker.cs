@@ -75,13 +75,11 @@ namespace PELDEBEX.Library.FormLibrary
         }
 
         /// <summary>
-        /// Runs the job on a worker thread and waits for its end behind a modal progress dialog.
+        /// Runs the job on a worker thread and waits for its end behind a modal progress dialog (hidden unless
+        /// <paramref name="showProgress"/>, with a Cancel button when <paramref name="allowCancel"/>). An exception of the job
+        /// goes to the <see cref="WorkerException"/> subscribers, or is thrown from here when there are none; after
+        /// <see cref="Cancel"/> it only ends the job.
         /// </summary>
-        /// <param name="args">The job's argument.</param>
-        /// <param name="showProgress">Whether the progress dialog is visible.</param>
-        /// <param name="allowCancel">Whether the dialog offers a Cancel button.</param>
-        /// <param name="owner">The owner of the dialog, or null.</param>
-        /// <returns>The job's result (the default value when it failed).</returns>
         public TResult Run(TArgs args, bool showProgress, bool allowCancel, IWin32Window owner)
         {
             m_cancel = false;
@@ -127,7 +125,8 @@ namespace PELDEBEX.Library.FormLibrary
                 }
             }
 
-            if (error != null)
+            // A job stopped by Cancel may end with an exception: that is the cancellation, not an error.
+            if (error != null && !IfCancel)
             {
                 if (WorkerException == null)
                 {
@@ -148,11 +147,8 @@ namespace PELDEBEX.Library.FormLibrary
     /// </summary>
     internal class FrmWorkerProgress : Form
     {
-        private const int Scale = 1000;
-
-        private readonly Label m_lblMessage;
-        private readonly ProgressBar m_progressBar;
-        private readonly Button m_btnCancel;
+        private readonly Label m_lblMessage = new Label { Name = "lblMessage", Location = new Point(12, 12), Size = new Size(336, 20), AutoEllipsis = true };
+        private readonly ProgressBar m_progressBar = new ProgressBar { Name = "progressBar", Location = new Point(12, 40), Size = new Size(336, 20), Maximum = 1000 };
 
         public event EventHandler CancelRequested;
 
@@ -162,8 +158,6 @@ namespace PELDEBEX.Library.FormLibrary
             Text = LanguageService.GetString("FormLibrary.Worker.Title");
             FormBorderStyle = FormBorderStyle.FixedDialog;
             ControlBox = false;
-            MinimizeBox = false;
-            MaximizeBox = false;
             ShowInTaskbar = false;
             ClientSize = new Size(360, allowCancel ? 110 : 75);
             if (!visible)
@@ -174,39 +168,25 @@ namespace PELDEBEX.Library.FormLibrary
                 Opacity = 0;
             }
 
-            m_lblMessage = new Label { Name = "lblMessage", Location = new Point(12, 12), Size = new Size(336, 20), AutoEllipsis = true };
-            m_progressBar = new ProgressBar { Name = "progressBar", Location = new Point(12, 40), Size = new Size(336, 20), Maximum = Scale };
             Controls.Add(m_lblMessage);
             Controls.Add(m_progressBar);
-
             if (allowCancel)
             {
-                m_btnCancel = new Button
+                var btnCancel = new Button { Name = "btnCancel", Text = LanguageService.GetString("FormLibrary.Button.Cancel"), Location = new Point(273, 72), Size = new Size(75, 25) };
+                btnCancel.Click += (s, e) =>
                 {
-                    Name = "btnCancel",
-                    Text = LanguageService.GetString("FormLibrary.Button.Cancel"),
-                    Location = new Point(273, 72),
-                    Size = new Size(75, 25)
-                };
-                m_btnCancel.Click += (s, e) =>
-                {
-                    m_btnCancel.Enabled = false;
-                    m_lblMessage.Text = LanguageService.GetString("FormLibrary.Worker.Cancelling");
+                    btnCancel.Enabled = false;
                     CancelRequested?.Invoke(this, EventArgs.Empty);
                 };
-                Controls.Add(m_btnCancel);
-                CancelButton = m_btnCancel;
+                Controls.Add(btnCancel);
+                CancelButton = btnCancel;
             }
         }
 
         public void SetProgress(long progress, long goal, string message)
         {
-            if (message != null && (m_btnCancel == null || m_btnCancel.Enabled))
-            {
-                m_lblMessage.Text = message;
-            }
-
-            m_progressBar.Value = goal > 0 ? (int)Math.Max(0, Math.Min(Scale, progress * Scale / goal)) : 0;
+            m_lblMessage.Text = message ?? m_lblMessage.Text;
+            m_progressBar.Value = goal > 0 ? (int)Math.Max(0, Math.Min(1000, progress * 1000 / goal)) : 0;
         }
     }
 }

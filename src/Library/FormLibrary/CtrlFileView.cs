@@ -17,8 +17,7 @@ namespace PELDEBEX.Library.FormLibrary
         private const int FolderImage = 0;
         private const int FileImage = 1;
 
-        private readonly ListView m_list;
-        private ImageList m_largeImages;
+        private readonly ListView m_list = new ListView { Name = "listFiles", Dock = DockStyle.Fill, HideSelection = false, FullRowSelect = true, SmallImageList = CreateImages(16) };
         private FileSystemWatcher m_watcher;
         private string m_currentPath;
         private ViewMode m_viewMode;
@@ -35,22 +34,28 @@ namespace PELDEBEX.Library.FormLibrary
 
         public CtrlFileView()
         {
-            m_list = new ListView
+            foreach (var column in new[] { "Name", "Size", "Type", "Modified" })
             {
-                Name = "listFiles",
-                Dock = DockStyle.Fill,
-                HideSelection = false,
-                MultiSelect = true,
-                FullRowSelect = true,
-                SmallImageList = CreateImages(16)
-            };
-            m_list.Columns.Add(LanguageService.GetString("FormLibrary.FileView.Name"), 200);
-            m_list.Columns.Add(LanguageService.GetString("FormLibrary.FileView.Size"), 80, HorizontalAlignment.Right);
-            m_list.Columns.Add(LanguageService.GetString("FormLibrary.FileView.Type"), 80);
-            m_list.Columns.Add(LanguageService.GetString("FormLibrary.FileView.Modified"), 130);
+                m_list.Columns.Add(LanguageService.GetString("FormLibrary.FileView." + column), column == "Name" ? 200 : 100);
+            }
+
             m_list.SelectedIndexChanged += (s, e) => OnSelectionChanged();
-            m_list.ItemActivate += List_ItemActivate;
-            m_list.ItemDrag += List_ItemDrag;
+            m_list.ItemActivate += (s, e) =>
+            {
+                // Opens a double-clicked folder.
+                var paths = SelectedPaths;
+                if (paths.Count == 1 && Directory.Exists(paths[0]))
+                {
+                    SetCurrentItem(paths[0]);
+                }
+            };
+            m_list.ItemDrag += (s, e) =>
+            {
+                if (SelectedCount > 0)
+                {
+                    m_list.DoDragDrop(new DataObject(DataFormats.FileDrop, SelectedPaths.ToArray()), DragDropEffects.Copy);
+                }
+            };
             Controls.Add(m_list);
             ViewMode = ViewMode.MediumIcons;
         }
@@ -74,34 +79,23 @@ namespace PELDEBEX.Library.FormLibrary
             set
             {
                 m_viewMode = value;
-                switch (value)
+                var iconSize = value == ViewMode.ExtraLargeIcons ? 96 : value == ViewMode.LargeIcons ? 48 : 32;
+                if (m_list.LargeImageList?.ImageSize.Width != iconSize)
                 {
-                    case ViewMode.ExtraLargeIcons:
-                        SetLargeImageSize(96);
-                        m_list.View = View.LargeIcon;
-                        break;
-                    case ViewMode.LargeIcons:
-                        SetLargeImageSize(48);
-                        m_list.View = View.LargeIcon;
-                        break;
-                    case ViewMode.MediumIcons:
-                        SetLargeImageSize(32);
-                        m_list.View = View.LargeIcon;
-                        break;
-                    case ViewMode.SmallIcons:
-                        m_list.View = View.SmallIcon;
-                        break;
-                    case ViewMode.List:
-                        m_list.View = View.List;
-                        break;
-                    case ViewMode.Tiles:
-                        SetLargeImageSize(32);
-                        m_list.View = View.Tile;
-                        break;
-                    default:
-                        m_list.View = View.Details;
-                        break;
+                    m_list.LargeImageList?.Dispose();
+                    m_list.LargeImageList = CreateImages(iconSize);
                 }
+
+                m_list.View = value switch
+                {
+                    ViewMode.ExtraLargeIcons => View.LargeIcon,
+                    ViewMode.LargeIcons => View.LargeIcon,
+                    ViewMode.MediumIcons => View.LargeIcon,
+                    ViewMode.SmallIcons => View.SmallIcon,
+                    ViewMode.List => View.List,
+                    ViewMode.Tiles => View.Tile,
+                    _ => View.Details
+                };
             }
         }
 
@@ -110,20 +104,14 @@ namespace PELDEBEX.Library.FormLibrary
         /// </summary>
         public void SetCurrentItem(string folderPath)
         {
-            if (string.IsNullOrEmpty(folderPath))
-            {
-                return;
-            }
-
-            var path = FolderPaths.Normalize(folderPath);
-            if (FolderPaths.Equal(path, m_currentPath))
+            var path = string.IsNullOrEmpty(folderPath) ? null : FolderPaths.Normalize(folderPath);
+            if (path == null || FolderPaths.Equal(path, m_currentPath))
             {
                 return;
             }
 
             m_currentPath = path;
             LoadItems();
-            Watch();
             CurrentItemChanged?.Invoke(this, new CurrentItemChangedEventArgs(path));
         }
 
@@ -133,55 +121,49 @@ namespace PELDEBEX.Library.FormLibrary
         /// <returns>False when the file is not in the shown folder.</returns>
         public bool SelectFile(string path)
         {
-            if (string.IsNullOrEmpty(path) || m_currentPath == null)
+            var full = string.IsNullOrEmpty(path) ? null : Path.GetFullPath(path);
+            if (full == null || !FolderPaths.Equal(Path.GetDirectoryName(full), m_currentPath))
             {
                 return false;
             }
 
-            var full = Path.GetFullPath(path);
-            if (!FolderPaths.Equal(Path.GetDirectoryName(full), m_currentPath))
-            {
-                return false;
-            }
-
-            AddOrUpdateItem(full);
+            AddItem(full);
             var index = m_list.Items.IndexOfKey(full);
             if (index < 0)
             {
                 return false;
             }
 
-            var item = m_list.Items[index];
-            foreach (var other in m_list.SelectedItems.Cast<ListViewItem>().Where(i => i != item).ToList())
+            foreach (ListViewItem item in m_list.Items)
             {
-                other.Selected = false;
+                item.Selected = item.Index == index;
             }
 
-            item.Selected = true;
-            item.Focused = true;
-            item.EnsureVisible();
+            m_list.Items[index].Focused = true;
+            m_list.Items[index].EnsureVisible();
             return true;
         }
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && m_watcher != null)
+            if (disposing)
             {
-                m_watcher.Dispose();
-                m_watcher = null;
+                m_watcher?.Dispose();
             }
 
             base.Dispose(disposing);
         }
 
+        /// <summary>
+        /// Lists the current folder (folders first, then files, by name) and watches it for changes.
+        /// </summary>
         private void LoadItems()
         {
-            IEnumerable<string> entries;
+            string[] entries;
             try
             {
                 entries = Directory.GetDirectories(m_currentPath).OrderBy(f => f, StringComparer.OrdinalIgnoreCase)
-                    .Concat(Directory.GetFiles(m_currentPath).OrderBy(f => f, StringComparer.OrdinalIgnoreCase))
-                    .ToList();
+                    .Concat(Directory.GetFiles(m_currentPath).OrderBy(f => f, StringComparer.OrdinalIgnoreCase)).ToArray();
             }
             catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
             {
@@ -190,42 +172,20 @@ namespace PELDEBEX.Library.FormLibrary
 
             m_list.BeginUpdate();
             m_list.Items.Clear();
-            foreach (var entry in entries)
-            {
-                var item = CreateItem(entry);
-                if (item != null)
-                {
-                    m_list.Items.Add(item);
-                }
-            }
-
+            m_list.Items.AddRange(entries.Select(CreateItem).Where(i => i != null).ToArray());
             m_list.EndUpdate();
             OnSelectionChanged();
-        }
 
-        private void Watch()
-        {
-            if (m_watcher != null)
+            m_watcher?.Dispose();
+            m_watcher = null;
+            if (Directory.Exists(m_currentPath))
             {
-                m_watcher.Dispose();
-                m_watcher = null;
+                m_watcher = new FileSystemWatcher(m_currentPath, "*") { NotifyFilter = NotifyFilters.FileName | NotifyFilters.DirectoryName };
+                m_watcher.Created += Watcher_Changed;
+                m_watcher.Deleted += Watcher_Changed;
+                m_watcher.Renamed += Watcher_Changed;
+                m_watcher.EnableRaisingEvents = true;
             }
-
-            if (!Directory.Exists(m_currentPath))
-            {
-                return;
-            }
-
-            m_watcher = new FileSystemWatcher(m_currentPath, "*")
-            {
-                IncludeSubdirectories = false,
-                NotifyFilter = NotifyFilters.FileName | NotifyFilters.DirectoryName | NotifyFilters.Size | NotifyFilters.LastWrite
-            };
-            m_watcher.Created += Watcher_Changed;
-            m_watcher.Changed += Watcher_Changed;
-            m_watcher.Deleted += Watcher_Changed;
-            m_watcher.Renamed += Watcher_Changed;
-            m_watcher.EnableRaisingEvents = true;
         }
 
         /// <summary>
@@ -238,46 +198,38 @@ namespace PELDEBEX.Library.FormLibrary
                 return;
             }
 
-            try
+            BeginInvoke(new Action(() =>
             {
-                BeginInvoke(new Action(() =>
+                if (sender != m_watcher)
                 {
-                    if (sender != m_watcher)
-                    {
-                        return;
-                    }
+                    return;
+                }
 
-                    if (e is RenamedEventArgs renamed)
-                    {
-                        RemoveItem(renamed.OldFullPath);
-                    }
+                if (e is RenamedEventArgs renamed)
+                {
+                    RemoveItem(renamed.OldFullPath);
+                }
 
-                    if (e.ChangeType == WatcherChangeTypes.Deleted)
-                    {
-                        RemoveItem(e.FullPath);
-                    }
-                    else
-                    {
-                        AddOrUpdateItem(e.FullPath);
-                    }
-                }));
-            }
-            catch (InvalidOperationException)
-            {
-                // The control was closed meanwhile.
-            }
+                if (File.Exists(e.FullPath) || Directory.Exists(e.FullPath))
+                {
+                    AddItem(e.FullPath);
+                }
+                else
+                {
+                    RemoveItem(e.FullPath);
+                }
+            }));
         }
 
         private void RemoveItem(string path)
         {
             var index = m_list.Items.IndexOfKey(path);
-            if (index < 0)
+            var selected = index >= 0 && m_list.Items[index].Selected;
+            if (index >= 0)
             {
-                return;
+                m_list.Items.RemoveAt(index);
             }
 
-            var selected = m_list.Items[index].Selected;
-            m_list.Items.RemoveAt(index);
             if (selected)
             {
                 OnSelectionChanged();
@@ -285,41 +237,24 @@ namespace PELDEBEX.Library.FormLibrary
         }
 
         /// <summary>
-        /// Adds the entry in its sorted place (folders first, then by name), or refreshes its details when it is shown.
+        /// Adds an entry that is not shown yet in its sorted place.
         /// </summary>
-        private void AddOrUpdateItem(string path)
+        private void AddItem(string path)
         {
-            var item = CreateItem(path);
-            var index = m_list.Items.IndexOfKey(path);
+            var item = m_list.Items.ContainsKey(path) ? null : CreateItem(path);
             if (item == null)
             {
                 return;
             }
 
-            if (index >= 0)
-            {
-                for (var i = 1; i < item.SubItems.Count; i++)
-                {
-                    m_list.Items[index].SubItems[i].Text = item.SubItems[i].Text;
-                }
-
-                return;
-            }
-
-            index = 0;
-            while (index < m_list.Items.Count && Compare(m_list.Items[index], item) < 0)
+            var index = 0;
+            while (index < m_list.Items.Count && (m_list.Items[index].ImageIndex < item.ImageIndex ||
+                   m_list.Items[index].ImageIndex == item.ImageIndex && StringComparer.OrdinalIgnoreCase.Compare(m_list.Items[index].Tag, path) < 0))
             {
                 index++;
             }
 
             m_list.Items.Insert(index, item);
-        }
-
-        private static int Compare(ListViewItem a, ListViewItem b)
-        {
-            return a.ImageIndex != b.ImageIndex
-                ? a.ImageIndex.CompareTo(b.ImageIndex)
-                : StringComparer.OrdinalIgnoreCase.Compare((string)a.Tag, (string)b.Tag);
         }
 
         /// <summary>
@@ -329,32 +264,16 @@ namespace PELDEBEX.Library.FormLibrary
         {
             try
             {
-                string[] texts;
-                var isFolder = Directory.Exists(path);
-                if (isFolder)
+                var info = Directory.Exists(path) ? new DirectoryInfo(path) : (FileSystemInfo)new FileInfo(path);
+                var file = info as FileInfo;
+                var texts = new[]
                 {
-                    texts = new[]
-                    {
-                        Path.GetFileName(path), string.Empty, LanguageService.GetString("FormLibrary.FileView.Folder"),
-                        Directory.GetLastWriteTime(path).ToString("g")
-                    };
-                }
-                else
-                {
-                    var info = new FileInfo(path);
-                    if (!info.Exists)
-                    {
-                        return null;
-                    }
-
-                    texts = new[]
-                    {
-                        info.Name, string.Format("{0:N0} KB", (info.Length + 1023) / 1024),
-                        info.Extension.TrimStart('.').ToUpperInvariant(), info.LastWriteTime.ToString("g")
-                    };
-                }
-
-                return new ListViewItem(texts, isFolder ? FolderImage : FileImage) { Name = path, Tag = path };
+                    info.Name,
+                    file == null ? string.Empty : string.Format("{0:N0} KB", (file.Length + 1023) / 1024),
+                    file == null ? LanguageService.GetString("FormLibrary.FileView.Folder") : file.Extension.TrimStart('.').ToUpperInvariant(),
+                    info.LastWriteTime.ToString("g")
+                };
+                return info.Exists ? new ListViewItem(texts, file == null ? FolderImage : FileImage) { Name = path, Tag = path } : null;
             }
             catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
             {
@@ -367,36 +286,6 @@ namespace PELDEBEX.Library.FormLibrary
             SelectionChanged?.Invoke(this, new SelectionChangedEventArgs());
         }
 
-        private void List_ItemActivate(object sender, EventArgs e)
-        {
-            if (m_list.SelectedItems.Count == 1 && Directory.Exists((string)m_list.SelectedItems[0].Tag))
-            {
-                SetCurrentItem((string)m_list.SelectedItems[0].Tag);
-            }
-        }
-
-        private void List_ItemDrag(object sender, ItemDragEventArgs e)
-        {
-            var paths = SelectedPaths.ToArray();
-            if (paths.Length > 0)
-            {
-                m_list.DoDragDrop(new DataObject(DataFormats.FileDrop, paths), DragDropEffects.Copy);
-            }
-        }
-
-        private void SetLargeImageSize(int size)
-        {
-            if (m_largeImages != null && m_largeImages.ImageSize.Width == size)
-            {
-                return;
-            }
-
-            var old = m_largeImages;
-            m_largeImages = CreateImages(size);
-            m_list.LargeImageList = m_largeImages;
-            old?.Dispose();
-        }
-
         /// <summary>
         /// Plain placeholder images: a filled folder shape and an outlined page.
         /// </summary>
@@ -404,20 +293,19 @@ namespace PELDEBEX.Library.FormLibrary
         {
             var images = new ImageList { ImageSize = new Size(size, size), ColorDepth = ColorDepth.Depth32Bit };
             var folder = new Bitmap(size, size);
+            var file = new Bitmap(size, size);
             using (var g = Graphics.FromImage(folder))
             {
                 g.FillRectangle(Brushes.Goldenrod, 1, size / 5, size - 2, size * 3 / 5);
             }
 
-            var file = new Bitmap(size, size);
             using (var g = Graphics.FromImage(file))
             {
                 g.FillRectangle(Brushes.White, size / 5, 1, size * 3 / 5, size - 2);
                 g.DrawRectangle(Pens.Gray, size / 5, 1, size * 3 / 5, size - 2);
             }
 
-            images.Images.Add(folder);
-            images.Images.Add(file);
+            images.Images.AddRange(new System.Drawing.Image[] { folder, file });
             return images;
         }
     }

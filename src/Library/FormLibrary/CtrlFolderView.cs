@@ -6,11 +6,11 @@ using System.Windows.Forms;
 namespace PELDEBEX.Library.FormLibrary
 {
     /// <summary>
-    /// A tree of the folders under a root folder; subfolders are read when a node is expanded.
+    /// A tree of the folders under a root folder; the subfolders of a node are read again whenever it is expanded.
     /// </summary>
     public class CtrlFolderView : UserControl
     {
-        private readonly TreeView m_tree;
+        private readonly TreeView m_tree = new TreeView { Name = "treeFolders", Dock = DockStyle.Fill, HideSelection = false };
 
         /// <summary>
         /// Raised whenever the current folder changes (by the user or by <see cref="SetCurrentItem"/>).
@@ -19,7 +19,6 @@ namespace PELDEBEX.Library.FormLibrary
 
         public CtrlFolderView()
         {
-            m_tree = new TreeView { Name = "treeFolders", Dock = DockStyle.Fill, HideSelection = false };
             m_tree.BeforeExpand += (s, e) => LoadChildren(e.Node);
             m_tree.AfterSelect += (s, e) => SetCurrent((string)e.Node.Tag);
             Controls.Add(m_tree);
@@ -36,13 +35,9 @@ namespace PELDEBEX.Library.FormLibrary
         public void SetRootNode(string path)
         {
             var root = FolderPaths.Normalize(path);
-            m_tree.Nodes.Clear();
             var node = CreateNode(root);
-            if (node.Text.Length == 0)
-            {
-                node.Text = root;
-            }
-
+            node.Text = node.Text.Length == 0 ? root : node.Text;
+            m_tree.Nodes.Clear();
             m_tree.Nodes.Add(node);
             LoadChildren(node);
             node.Expand();
@@ -55,21 +50,31 @@ namespace PELDEBEX.Library.FormLibrary
         /// </summary>
         public void SetCurrentItem(string folderPath)
         {
-            if (string.IsNullOrEmpty(folderPath) || m_tree.Nodes.Count == 0)
+            var path = string.IsNullOrEmpty(folderPath) ? null : FolderPaths.Normalize(folderPath);
+            if (path == null || FolderPaths.Equal(path, CurrentPath) || m_tree.Nodes.Count == 0)
             {
                 return;
             }
 
-            var path = FolderPaths.Normalize(folderPath);
-            if (FolderPaths.Equal(path, CurrentPath))
+            // Walks down from the root, one folder name at a time.
+            var node = m_tree.Nodes[0];
+            var prefix = ((string)node.Tag).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            if (!FolderPaths.Equal(path, (string)node.Tag))
             {
-                return;
-            }
+                if (!path.StartsWith(prefix, StringComparison.Ordinal))
+                {
+                    return;
+                }
 
-            var node = FindNode(path);
-            if (node == null)
-            {
-                return;
+                foreach (var name in path.Substring(prefix.Length).Split(Path.DirectorySeparatorChar))
+                {
+                    LoadChildren(node);
+                    node = node.Nodes.Cast<TreeNode>().FirstOrDefault(n => string.Equals(n.Text, name, StringComparison.Ordinal));
+                    if (node == null)
+                    {
+                        return;
+                    }
+                }
             }
 
             m_tree.SelectedNode = node;
@@ -77,43 +82,13 @@ namespace PELDEBEX.Library.FormLibrary
             SetCurrent(path);
         }
 
-        private TreeNode FindNode(string path)
-        {
-            var node = m_tree.Nodes[0];
-            var root = (string)node.Tag;
-            if (FolderPaths.Equal(path, root))
-            {
-                return node;
-            }
-
-            var prefix = root.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
-            if (!path.StartsWith(prefix, FolderPaths.Comparison))
-            {
-                return null;
-            }
-
-            foreach (var name in path.Substring(prefix.Length).Split(Path.DirectorySeparatorChar))
-            {
-                LoadChildren(node);
-                node = node.Nodes.Cast<TreeNode>().FirstOrDefault(n => string.Equals(n.Text, name, FolderPaths.Comparison));
-                if (node == null)
-                {
-                    return null;
-                }
-            }
-
-            return node;
-        }
-
         private void SetCurrent(string path)
         {
-            if (FolderPaths.Equal(path, CurrentPath))
+            if (!FolderPaths.Equal(path, CurrentPath))
             {
-                return;
+                CurrentPath = path;
+                CurrentItemChanged?.Invoke(this, new CurrentItemChangedEventArgs(path));
             }
-
-            CurrentPath = path;
-            CurrentItemChanged?.Invoke(this, new CurrentItemChangedEventArgs(path));
         }
 
         /// <summary>
@@ -121,21 +96,11 @@ namespace PELDEBEX.Library.FormLibrary
         /// </summary>
         private void LoadChildren(TreeNode node)
         {
-            string[] folders;
-            try
-            {
-                folders = Directory.GetDirectories((string)node.Tag).OrderBy(f => f, StringComparer.OrdinalIgnoreCase).ToArray();
-            }
-            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
-            {
-                folders = new string[0];
-            }
-
+            var folders = GetFolders((string)node.Tag);
             m_tree.BeginUpdate();
             for (var i = node.Nodes.Count - 1; i >= 0; i--)
             {
-                var tag = (string)node.Nodes[i].Tag;
-                if (tag == null || !folders.Contains(tag))
+                if (!folders.Contains(node.Nodes[i].Tag as string))
                 {
                     node.Nodes.RemoveAt(i);
                 }
@@ -155,19 +120,25 @@ namespace PELDEBEX.Library.FormLibrary
         private static TreeNode CreateNode(string path)
         {
             var node = new TreeNode(Path.GetFileName(path)) { Tag = path, Name = path };
-            try
+            if (GetFolders(path).Length > 0)
             {
-                if (Directory.EnumerateDirectories(path).Any())
-                {
-                    // Placeholder child so that the node can be expanded; replaced when it is.
-                    node.Nodes.Add(new TreeNode());
-                }
-            }
-            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
-            {
+                // Placeholder child so that the node can be expanded.
+                node.Nodes.Add(new TreeNode());
             }
 
             return node;
+        }
+
+        private static string[] GetFolders(string path)
+        {
+            try
+            {
+                return Directory.GetDirectories(path).OrderBy(f => f, StringComparer.OrdinalIgnoreCase).ToArray();
+            }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+            {
+                return new string[0];
+            }
         }
     }
 
@@ -176,22 +147,18 @@ namespace PELDEBEX.Library.FormLibrary
     /// </summary>
     internal static class FolderPaths
     {
-        public static readonly StringComparison Comparison =
-            Path.DirectorySeparatorChar == '\\' ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal;
-
         /// <summary>
         /// The full path without a trailing separator (except for a root).
         /// </summary>
         public static string Normalize(string path)
         {
             var full = Path.GetFullPath(path);
-            var root = Path.GetPathRoot(full) ?? string.Empty;
-            return full.Length > root.Length ? full.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) : full;
+            return full.Length > Path.GetPathRoot(full).Length ? full.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) : full;
         }
 
         public static bool Equal(string a, string b)
         {
-            return string.Equals(a, b, Comparison);
+            return string.Equals(a, b, StringComparison.Ordinal);
         }
     }
 }

@@ -38,35 +38,20 @@ namespace PELDEBEX.Library.FormLibrary
                 AcceptsReturn = true,
                 AcceptsTab = true,
                 ScrollBars = ScrollBars.Vertical,
-                Location = new Point(8, 8),
-                Size = new Size(464, 286),
+                Bounds = new Rectangle(8, 8, 464, 286),
                 Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right
             };
-
-            var btnSave = new Button
+            var btnSave = new Button { Name = "btnSave", Text = LanguageService.GetString("FormLibrary.Button.Save"), Bounds = new Rectangle(316, 305, 75, 25), Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
+            var btnCancel = new Button { Name = "btnCancel", Text = LanguageService.GetString("FormLibrary.Button.Cancel"), Bounds = new Rectangle(397, 305, 75, 25), Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
+            btnSave.Click += (s, e) =>
             {
-                Name = "btnSave",
-                Text = LanguageService.GetString("FormLibrary.Button.Save"),
-                Location = new Point(316, 305),
-                Size = new Size(75, 25),
-                Anchor = AnchorStyles.Bottom | AnchorStyles.Right
-            };
-            btnSave.Click += BtnSave_Click;
-
-            var btnCancel = new Button
-            {
-                Name = "btnCancel",
-                Text = LanguageService.GetString("FormLibrary.Button.Cancel"),
-                Location = new Point(397, 305),
-                Size = new Size(75, 25),
-                Anchor = AnchorStyles.Bottom | AnchorStyles.Right
+                Save?.Invoke(this, new SaveEventArgs(Args, HtmlBody));
+                Close();
             };
             btnCancel.Click += (s, e) => Close();
-
-            Controls.Add(m_txtComment);
-            Controls.Add(btnSave);
-            Controls.Add(btnCancel);
+            Controls.AddRange(new Control[] { m_txtComment, btnSave, btnCancel });
             CancelButton = btnCancel;
+            Shown += (s, e) => m_txtComment.Select(m_txtComment.TextLength, 0);
             ApplyFont();
         }
 
@@ -104,7 +89,7 @@ namespace PELDEBEX.Library.FormLibrary
         /// <summary>
         /// The editor's text as an HTML body: HTML-encoded, lines joined with &lt;br/&gt;.
         /// </summary>
-        public string HtmlBody
+        private string HtmlBody
         {
             get
             {
@@ -140,12 +125,6 @@ namespace PELDEBEX.Library.FormLibrary
         private void ApplyFont()
         {
             m_txtComment.Font = new Font(m_editorFont ?? "Tahoma", m_editorFontSize > 0 ? m_editorFontSize : 10f);
-        }
-
-        private void BtnSave_Click(object sender, EventArgs e)
-        {
-            Save?.Invoke(this, new SaveEventArgs(Args, HtmlBody));
-            Close();
         }
     }
 

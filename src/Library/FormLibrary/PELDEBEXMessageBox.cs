@@ -81,58 +81,34 @@ namespace PELDEBEX.Library.FormLibrary
         internal static DialogResult ShowModal(Form dialog, IWin32Window owner)
         {
             var ownerForm = (owner as Control)?.FindForm();
+            var centred = dialog.StartPosition != FormStartPosition.Manual;
             if (ownerForm != null && ownerForm.Visible)
             {
-                if (dialog.StartPosition != FormStartPosition.Manual)
-                {
-                    dialog.StartPosition = FormStartPosition.CenterParent;
-                }
-
+                dialog.StartPosition = centred ? FormStartPosition.CenterParent : dialog.StartPosition;
                 return dialog.ShowDialog(ownerForm);
             }
 
-            if (dialog.StartPosition != FormStartPosition.Manual)
-            {
-                dialog.StartPosition = FormStartPosition.CenterScreen;
-            }
-
+            dialog.StartPosition = centred ? FormStartPosition.CenterScreen : dialog.StartPosition;
             return owner != null && !(owner is Control) ? dialog.ShowDialog(owner) : dialog.ShowDialog();
         }
 
-        private static System.Drawing.Icon GetIcon(MessageBoxIcon icon)
+        private static System.Drawing.Icon GetIcon(MessageBoxIcon icon) => icon switch
         {
-            switch (icon)
-            {
-                case MessageBoxIcon.Error:
-                    return SystemIcons.Error;
-                case MessageBoxIcon.Question:
-                    return SystemIcons.Question;
-                case MessageBoxIcon.Warning:
-                    return SystemIcons.Warning;
-                case MessageBoxIcon.Information:
-                    return SystemIcons.Information;
-                default:
-                    return null;
-            }
-        }
+            MessageBoxIcon.Error => SystemIcons.Error,
+            MessageBoxIcon.Question => SystemIcons.Question,
+            MessageBoxIcon.Warning => SystemIcons.Warning,
+            MessageBoxIcon.Information => SystemIcons.Information,
+            _ => null
+        };
 
-        private static DialogResult[] GetResults(MessageBoxButtons buttons)
+        private static DialogResult[] GetResults(MessageBoxButtons buttons) => buttons switch
         {
-            switch (buttons)
-            {
-                case MessageBoxButtons.OKCancel:
-                    return new[] { DialogResult.OK, DialogResult.Cancel };
-                case MessageBoxButtons.AbortRetryIgnore:
-                    return new[] { DialogResult.Abort, DialogResult.Retry, DialogResult.Ignore };
-                case MessageBoxButtons.YesNoCancel:
-                    return new[] { DialogResult.Yes, DialogResult.No, DialogResult.Cancel };
-                case MessageBoxButtons.YesNo:
-                    return new[] { DialogResult.Yes, DialogResult.No };
-                case MessageBoxButtons.RetryCancel:
-                    return new[] { DialogResult.Retry, DialogResult.Cancel };
-                default:
-                    return new[] { DialogResult.OK };
-            }
-        }
+            MessageBoxButtons.OKCancel => new[] { DialogResult.OK, DialogResult.Cancel },
+            MessageBoxButtons.AbortRetryIgnore => new[] { DialogResult.Abort, DialogResult.Retry, DialogResult.Ignore },
+            MessageBoxButtons.YesNoCancel => new[] { DialogResult.Yes, DialogResult.No, DialogResult.Cancel },
+            MessageBoxButtons.YesNo => new[] { DialogResult.Yes, DialogResult.No },
+            MessageBoxButtons.RetryCancel => new[] { DialogResult.Retry, DialogResult.Cancel },
+            _ => new[] { DialogResult.OK }
+        };
     }
 }

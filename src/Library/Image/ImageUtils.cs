@@ -15,8 +15,8 @@ namespace PELDEBEX.Library.Image
     public static class ImageUtils
     {
         /// <summary>
-        /// Merges the given files into a new PDF file in <paramref name="tempFolder"/>: a PDF gives all its pages,
-        /// an image one page sized to the image (every frame of a multi-page TIFF one page each).
+        /// Merges the files into a new PDF file in <paramref name="tempFolder"/>: a PDF gives all its pages,
+        /// an image one page sized to the image (a multi-page TIFF one page per frame).
         /// </summary>
         /// <returns>The path of the new PDF file.</returns>
         public static string MergeToPdf(IList<string> files, string tempFolder)
@@ -25,30 +25,19 @@ namespace PELDEBEX.Library.Image
             var tempFiles = new List<string>();
             try
             {
+                // Compressed content streams get a bad checksum under Mono: they are written uncompressed.
                 using (var document = new PdfDocument { Options = { CompressContentStreams = false } })
                 {
                     foreach (var file in files)
                     {
                         try
                         {
-                            if (string.Equals(Path.GetExtension(file), ".pdf", StringComparison.OrdinalIgnoreCase))
-                            {
-                                AddPdfPages(document, file);
-                            }
-                            else
-                            {
-                                AddImagePages(document, file, tempFolder, tempFiles);
-                            }
+                            AddPages(document, file, tempFolder, tempFiles);
                         }
                         catch (Exception e)
                         {
                             throw new InvalidDataException(string.Format("Cannot read '{0}': {1}", file, e.Message), e);
                         }
-                    }
-
-                    if (document.PageCount == 0)
-                    {
-                        throw new InvalidOperationException("There is no page to merge.");
                     }
 
                     var output = Path.Combine(tempFolder, Guid.NewGuid().ToString("N") + ".pdf");
@@ -58,27 +47,27 @@ namespace PELDEBEX.Library.Image
             }
             finally
             {
-                foreach (var tempFile in tempFiles)
-                {
-                    File.Delete(tempFile);
-                }
+                tempFiles.ForEach(File.Delete);
             }
         }
 
-        private static void AddPdfPages(PdfDocument document, string file)
-        {
-            using (var source = PdfReader.Open(file, PdfDocumentOpenMode.Import))
-            {
-                foreach (var page in source.Pages)
-                {
-                    document.AddPage(page);
-                }
-            }
-        }
-
-        private static void AddImagePages(PdfDocument document, string file, string tempFolder, List<string> tempFiles)
+        private static void AddPages(PdfDocument document, string file, string tempFolder, List<string> tempFiles)
         {
             var extension = Path.GetExtension(file).ToLowerInvariant();
+            if (extension == ".pdf")
+            {
+                using (var source = PdfReader.Open(file, PdfDocumentOpenMode.Import))
+                {
+                    foreach (var page in source.Pages)
+                    {
+                        document.AddPage(page);
+                    }
+                }
+
+                return;
+            }
+
+            // PDFsharp reads JPEG and PNG itself; other images (and what it cannot read) go through PNG files.
             if (extension == ".jpg" || extension == ".jpeg" || extension == ".png")
             {
                 try
@@ -88,14 +77,33 @@ namespace PELDEBEX.Library.Image
                 }
                 catch (Exception)
                 {
-                    // Not readable by PDFsharp itself: converted below.
                 }
             }
 
-            foreach (var png in ConvertToPng(file, tempFolder))
+            using (var image = System.Drawing.Image.FromFile(file))
             {
-                tempFiles.Add(png);
-                AddImagePage(document, png);
+                var frames = image.RawFormat.Equals(ImageFormat.Tiff) ? image.GetFrameCount(FrameDimension.Page) : 1;
+                for (var i = 0; i < frames; i++)
+                {
+                    if (frames > 1)
+                    {
+                        image.SelectActiveFrame(FrameDimension.Page, i);
+                    }
+
+                    var png = Path.Combine(tempFolder, Guid.NewGuid().ToString("N") + ".png");
+                    tempFiles.Add(png);
+                    using (var frame = new Bitmap(image))
+                    {
+                        if (image.HorizontalResolution > 0 && image.VerticalResolution > 0)
+                        {
+                            frame.SetResolution(image.HorizontalResolution, image.VerticalResolution);
+                        }
+
+                        frame.Save(png, ImageFormat.Png);
+                    }
+
+                    AddImagePage(document, png);
+                }
             }
         }
 
@@ -111,42 +119,6 @@ namespace PELDEBEX.Library.Image
                     graphics.DrawImage(image, 0, 0, image.PointWidth, image.PointHeight);
                 }
             }
-        }
-
-        /// <summary>
-        /// Writes each frame of the image (each page of a TIFF, the first frame otherwise) as a PNG file.
-        /// </summary>
-        private static IList<string> ConvertToPng(string file, string tempFolder)
-        {
-            var result = new List<string>();
-            using (var image = System.Drawing.Image.FromFile(file))
-            {
-                var pages = image.FrameDimensionsList.Length > 0 && image.RawFormat.Equals(ImageFormat.Tiff)
-                    ? image.GetFrameCount(FrameDimension.Page)
-                    : 1;
-                for (var i = 0; i < pages; i++)
-                {
-                    if (pages > 1)
-                    {
-                        image.SelectActiveFrame(FrameDimension.Page, i);
-                    }
-
-                    var png = Path.Combine(tempFolder, Guid.NewGuid().ToString("N") + ".png");
-                    using (var frame = new Bitmap(image))
-                    {
-                        if (image.HorizontalResolution > 0 && image.VerticalResolution > 0)
-                        {
-                            frame.SetResolution(image.HorizontalResolution, image.VerticalResolution);
-                        }
-
-                        frame.Save(png, ImageFormat.Png);
-                    }
-
-                    result.Add(png);
-                }
-            }
-
-            return result;
         }
     }
 }

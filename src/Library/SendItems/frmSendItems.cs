@@ -27,36 +27,20 @@ namespace PELDEBEX.Library.SendItems
             StartPosition = FormStartPosition.CenterParent;
             ClientSize = new Size(420, 300);
 
-            var lstItems = new ListBox { Name = "lstItems", Location = new Point(12, 30), Size = new Size(192, 220), IntegralHeight = false };
-            var lstUsers = new ListBox { Name = "lstUsers", Location = new Point(216, 30), Size = new Size(192, 220), IntegralHeight = false };
+            var lstItems = new ListBox { Name = "lstItems", Bounds = new Rectangle(12, 30, 192, 220), IntegralHeight = false };
+            var lstUsers = new ListBox { Name = "lstUsers", Bounds = new Rectangle(216, 30, 192, 220), IntegralHeight = false };
             lstItems.Items.AddRange(handler.Items ?? new object[0]);
             lstUsers.Items.AddRange(handler.Users ?? new object[0]);
-
-            var btnSend = new Button
-            {
-                Name = "btnSend",
-                Text = LanguageService.GetString("FormLibrary.Button.Send"),
-                Location = new Point(252, 263),
-                Size = new Size(75, 25)
-            };
+            var btnSend = new Button { Name = "btnSend", Text = LanguageService.GetString("FormLibrary.Button.Send"), Bounds = new Rectangle(252, 263, 75, 25) };
+            var btnCancel = new Button { Name = "btnCancel", Text = LanguageService.GetString("FormLibrary.Button.Cancel"), Bounds = new Rectangle(333, 263, 75, 25) };
             btnSend.Click += BtnSend_Click;
-
-            var btnCancel = new Button
-            {
-                Name = "btnCancel",
-                Text = LanguageService.GetString("FormLibrary.Button.Cancel"),
-                DialogResult = DialogResult.Cancel,
-                Location = new Point(333, 263),
-                Size = new Size(75, 25)
-            };
             btnCancel.Click += (s, e) => Close();
-
-            Controls.Add(new Label { Text = LanguageService.GetString("FormLibrary.SendItems.Items"), Location = new Point(12, 10), AutoSize = true });
-            Controls.Add(new Label { Text = LanguageService.GetString("FormLibrary.SendItems.Users"), Location = new Point(216, 10), AutoSize = true });
-            Controls.Add(lstItems);
-            Controls.Add(lstUsers);
-            Controls.Add(btnSend);
-            Controls.Add(btnCancel);
+            Controls.AddRange(new Control[]
+            {
+                new Label { Text = LanguageService.GetString("FormLibrary.SendItems.Items"), Location = new Point(12, 10), AutoSize = true },
+                new Label { Text = LanguageService.GetString("FormLibrary.SendItems.Users"), Location = new Point(216, 10), AutoSize = true },
+                lstItems, lstUsers, btnSend, btnCancel
+            });
             AcceptButton = btnSend;
             CancelButton = btnCancel;
         }
