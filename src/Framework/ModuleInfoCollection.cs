@@ -23,7 +23,7 @@ namespace PELDEBEX.Client.Framework
             m_modules = typeof(ModuleInfoCollection).Assembly.GetTypes()
                 .Select(type => new { type, attribute = (ModuleAttribute)Attribute.GetCustomAttribute(type, typeof(ModuleAttribute)) })
                 .Where(o => o.attribute != null)
-                .ToDictionary(o => o.attribute.Name, o => new ModuleInfo(o.attribute.Name, o.type));
+                .ToDictionary(o => o.attribute.Name, o => new ModuleInfo(o.type));
         }
 
         /// <summary>
@@ -54,13 +54,10 @@ namespace PELDEBEX.Client.Framework
     /// </summary>
     public class ModuleInfo
     {
-        public ModuleInfo(string name, Type type)
+        public ModuleInfo(Type type)
         {
-            Name = name;
             ModuleType = type;
         }
-
-        public string Name { get; }
 
         public Type ModuleType { get; }
 

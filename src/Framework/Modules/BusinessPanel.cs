@@ -22,15 +22,12 @@ namespace PELDEBEX.Client.Framework.Modules
 
         public BusinessPanel(LoadOptionsArgs options)
         {
-            Options = options;
             Tree = new TreeView { Dock = DockStyle.Fill, AllowDrop = true, HideSelection = false };
             Tree.DragOver += Tree_DragOver;
             Tree.DragDrop += Tree_DragDrop;
             Controls.Add(Tree);
             LoadUsers();
         }
-
-        public LoadOptionsArgs Options { get; }
 
         /// <summary>
         /// The tree of <see cref="UserTreeItem"/>s.
