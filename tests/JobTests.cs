@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
+using System.Threading;
 using System.Windows.Forms;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
@@ -74,6 +75,8 @@ namespace PELDEBEX.Client.Tests
                 var main = Start(frm);
                 var list = ScanList(main);
                 var viewer = Ui.Field<ScanViewer>(main, "m_viewer");
+                var threads = new List<int>();
+                list.FocusedFileChanged += (s, e) => threads.Add(Thread.CurrentThread.ManagedThreadId);
 
                 Select(list, image);
                 Ui.PumpUntil(() => viewer.FileName == image);
@@ -82,6 +85,10 @@ namespace PELDEBEX.Client.Tests
                 Select(list, text);
                 Ui.PumpUntil(() => viewer.FileName == null);
                 Assert.Null(Ui.Field<PictureBox>(viewer, "m_picture").Image);
+
+                // The focused file is reported on the UI thread.
+                Assert.NotEmpty(threads);
+                Assert.All(threads, id => Assert.Equal(Thread.CurrentThread.ManagedThreadId, id));
             }
         }
 
@@ -229,6 +236,7 @@ namespace PELDEBEX.Client.Tests
             {
                 var image = env.AddImage("a.jpeg");
                 var main = Start(frm);
+                Config.Scan.Scanner = "Flatbed";
 
                 Drive<FrmConfig>(
                     () => frm.ScanConfigMenuItem.PerformClick(),
@@ -255,6 +263,7 @@ namespace PELDEBEX.Client.Tests
                 Config.Scan.OutputFormat = Config.Scan.FileType.PDF;
                 Config.Scan.JPEGQuality = 75;
                 Config.Scan.JPEGProgressive = false;
+                Config.Scan.Scanner = null;
                 Config.Scan.LoadConfig();
                 AssertScanConfig();
 
@@ -270,6 +279,8 @@ namespace PELDEBEX.Client.Tests
             Assert.Equal("SCAN_", Config.Scan.FileNamePrefix);
             Assert.Equal(40, Config.Scan.JPEGQuality);
             Assert.True(Config.Scan.JPEGProgressive);
+            // No device is listed, so OK keeps the configured scanner.
+            Assert.Equal("Flatbed", Config.Scan.Scanner);
         }
 
         private static CtrlMain Start(FrmMain frm)

@@ -39,6 +39,7 @@ namespace PELDEBEX.Client.Workstation.ScanStation
         {
             this.SuspendLayout();
             _focusTimer = new Timer(10); // 防抖，延迟 10ms
+            _focusTimer.SynchronizingObject = this;
             this.ResumeLayout(false);
         }
 

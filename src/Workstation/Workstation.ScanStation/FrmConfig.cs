@@ -315,7 +315,7 @@ namespace PELDEBEX.Client.Workstation.ScanStation
         {
             Property.FileNamePrefix = txtFileNamePrefix.Text.Trim();
             Property.OutputFormat = ((FileTypeHelper) cbFileType.SelectedItem).FileType;
-            Property.Scanner = (string) cbDeviceList.SelectedItem;
+            Property.Scanner = (string) cbDeviceList.SelectedItem ?? Property.Scanner;
 
             Property.InstanceOf().SaveConfig();
 
