@@ -338,7 +338,7 @@ namespace PELDEBEX.Client.Workstation.ScanStation
         {
             Scan.FileNamePrefix = m_txtFileName.Text.Trim(); 
             Scan.OutputFormat = ((FileTypeHelper)m_cboFileType.SelectedItem).FileType;
-            Scan.Scanner  = (string)(m_cboScanner.SelectedItem);
+            Scan.Scanner  = (string)(m_cboScanner.SelectedItem) ?? Scan.Scanner;
             Scan.instanceOf().SaveConfig();
             DialogResult = DialogResult.OK;
             Close();

@@ -233,7 +233,7 @@ namespace PELDEBEX.Client.Workstation.ScanStation {
 
             foreach (string file in selected) {
                 string ext = Path.GetExtension(file).ToUpper();
-                bool found = false;
+                bool found = ext == ".PDF";
                 if (ext != ".PDF") {
                     foreach (string name in Enum.GetNames(typeof (Config.Scan.FileType))) {
                         if (ext.IndexOf(name) != -1) {
@@ -635,6 +635,9 @@ namespace PELDEBEX.Client.Workstation.ScanStation {
             if (disposing) {
                 ModuleInfoCollection.OnModuleDisposing(this, LanguageService.GetString("Form.Main.Shell.Progress.Close.6"));
                 LanguageService.OnLanguageChanged -= LanguageService_OnLanguageChanged;
+                m_twainLoader.OnProcessedDibFinal -= m_twainLoader_ProcessedDibFinal;
+                m_twainLoader.OnAcquireDone -= m_twainLoader_OnAcquireDone;
+                m_twainLoader.OnAcquireTerminated -= m_twainLoader_OnAcquireTerminated;
                 ModuleInfoCollection.OnModuleDisposed(this, null);
             }
             
