@@ -58,12 +58,12 @@ namespace PELDEBEX.Client.Workstation.ScanStation
             this.m_ctrlFolderView.Size = new System.Drawing.Size(177, 316);
             this.m_ctrlFolderView.TabIndex = 0;
             // 
-            // CtrlFileView
+            // CtrlScanList
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.m_pnlFileView);
-            this.Name = "CtrlFFileView";
+            this.Name = "CtrlScanList";
             this.Size = new System.Drawing.Size(544, 320);
             ((System.ComponentModel.ISupportInitialize)(this.m_pnlFileView)).EndInit();
             this.m_pnlFileView.ResumeLayout(false);

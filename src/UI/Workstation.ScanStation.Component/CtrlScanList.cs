@@ -45,10 +45,10 @@ namespace PELDEBEX.Client.Workstation.ScanStation
 
         private void RegisterEvent()
         {
-            this.Load += CtrlFile_Load;
+            this.Load += CtrlScanList_Load;
             m_ctrlFolderView.CurrentItemChanged += m_ctrlFolderView_CurrentItemChanged;
             m_ctrlFileView.CurrentItemChanged += m_ctrlFileView_CurrentItemChanged;
-            m_ctrlFileView.SelectionChanged += m_ctrFileView_SelectionChanged;
+            m_ctrlFileView.SelectionChanged += m_ctrlFileView_SelectionChanged;
             _focusTimer.Elapsed += FocusTimer_Elapsed;
         }
 
@@ -97,7 +97,7 @@ namespace PELDEBEX.Client.Workstation.ScanStation
             set => m_ctrlFileView.ViewMode = value;
         }
 
-        private void CtrlFile_Load(object sender, EventArgs eventArgs)
+        private void CtrlScanList_Load(object sender, EventArgs eventArgs)
         {
             m_ctrlFolderView.SetRootNode(Global.Global.ScanStationPath);
         }
@@ -127,10 +127,10 @@ namespace PELDEBEX.Client.Workstation.ScanStation
             });
         }
 
-        private void m_ctrFileView_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void m_ctrlFileView_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             string focusedFile = SelectedFile;
-            _logger.LogDebug("m_ctrFileView_SelectionChanged: {PathItem} {SelectedPaths}", focusedFile, m_ctrlFileView.SelectedPaths.Any());
+            _logger.LogDebug("m_ctrlFileView_SelectionChanged: {PathItem} {SelectedPaths}", focusedFile, m_ctrlFileView.SelectedPaths.Any());
 
             if (_suppressFocusedNotification)
             {

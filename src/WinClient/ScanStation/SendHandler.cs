@@ -33,8 +33,7 @@ namespace PELDEBEX.Client.Workstation.ScanStation
             this._client = ServerProvider.Server;
             this._items = items;
             this._users = users;
-            var pathFile = Path.Combine(Client.Global.Global.DataPath, "filescanlog.mapdb");
-            this._scanDao = new ScanDao(pathFile);
+            this._scanDao = new ScanDao(Path.Combine(Client.Global.Global.DataPath, LocalDBNames.ScanFolder));
         }
 
         public object[] Items
@@ -54,7 +53,7 @@ namespace PELDEBEX.Client.Workstation.ScanStation
 
         protected override bool _Run(SendArgs param)
         {
-            var showProgress = ((object[]) param.Items).Length > 1;
+            var showProgress = param.Items.Length > 1;
 
             this._db = this._client.ScanDB;
 
@@ -63,17 +62,17 @@ namespace PELDEBEX.Client.Workstation.ScanStation
                 this._db.OnProgress += this.ScanHelperOnProgress;
             }
 
-            for (var i = 0; i < ((object[]) param.Items).Length; i++)
+            for (var i = 0; i < param.Items.Length; i++)
             {
-                var fileName = ((FileNameHelper) ((object[]) param.Items)[i]).FileName;
+                var fileName = ((FileNameHelper) param.Items[i]).FileName;
 
                 for (var j = 0; j < param.Users.Length; j++)
                 {
                     if (showProgress)
                     {
-                        this.OnWorkerProgress(i*param.Users.Length + j + 1, ((object[]) param.Items).Length*param.Users.Length,
+                        this.OnWorkerProgress(i*param.Users.Length + j + 1, param.Items.Length*param.Users.Length,
                             string.Format(LanguageService.GetString(StringId.Transferring5), i + 1,
-                                ((object[]) param.Items).Length, j + 1, param.Users.Length));
+                                param.Items.Length, j + 1, param.Users.Length));
                     }
 
 
@@ -194,9 +193,9 @@ namespace PELDEBEX.Client.Workstation.ScanStation
             clientRecord.ScanLong = new[] {longScan};
             clientRecord.ItemNew = relates;
 
-            var argsI = new MessageEventArgs(MessageType.ScanClientRecord, clientRecord);
-            argsI.ToUserIds = new List<Guid> {userId};
-            this._client.MessageProxy.SendMessageToClientMSMQ(argsI);
+            var messageArgs = new MessageEventArgs(MessageType.ScanClientRecord, clientRecord);
+            messageArgs.ToUserIds = new List<Guid> {userId};
+            this._client.MessageProxy.SendMessageToClientMSMQ(messageArgs);
         }
 
         private void ScanHelperOnProgress(object sender, FileTransferEventArgs transferEventArgs)

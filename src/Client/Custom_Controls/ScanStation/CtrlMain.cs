@@ -183,8 +183,7 @@ namespace PELDEBEX.Client.Workstation.ScanStation
             this.ResumeLayout(false);
             this.ChangeLanguage();
 
-            var pathX = Path.Combine(Client.Global.Global.DataPath, LocalDBNames.ScanFolder);
-            m_scanDao = new ScanDao(pathX);
+            m_scanDao = new ScanDao(Path.Combine(Client.Global.Global.DataPath, LocalDBNames.ScanFolder));
         }
 
         /// <summary>
@@ -327,7 +326,7 @@ namespace PELDEBEX.Client.Workstation.ScanStation
         private void ShowComment()
         {
             var selectedFilename = this.m_ctrlScanList.SelectedFile;
-            var commentCacheFolder = Client.Global.Global.TempPath;
+            var tempPath = Client.Global.Global.TempPath;
             if (selectedFilename == null)
                 return;
 
@@ -336,7 +335,7 @@ namespace PELDEBEX.Client.Workstation.ScanStation
             string commentHtmlBody = null;
             if (scan != null && scan.CommentFilename != null)
             {
-                commentHtmlBody = MhtUtils.GetHtmlBodyFromMhtFile(this.m_scanDao.load(selectedFilename).CommentFilename, commentCacheFolder);
+                commentHtmlBody = MhtUtils.GetHtmlBodyFromMhtFile(this.m_scanDao.load(selectedFilename).CommentFilename, tempPath);
             }
 
             var frm = new FrmComment

@@ -138,12 +138,12 @@ namespace PELDEBEX.Client.Workstation.ScanStation
 		#endregion
 
 		#region Event Listeners
-		private void m_sliderJpegQuality_ValueChanged(object o, EventArgs y)
+		private void m_sliderJpegQuality_ValueChanged(object sender, EventArgs e)
 		{
 			m_lblQualityValue.Text = m_sliderJpegQuality.Value.ToString();
 		}
 
-		private void _OnLanguageChanged(object o, string y)
+		private void _OnLanguageChanged(object sender, string lang)
 		{
 			if (InvokeRequired) { BeginInvoke(new System.Action(_ApplyLanguageToUI)); return; }
 			_ApplyLanguageToUI();

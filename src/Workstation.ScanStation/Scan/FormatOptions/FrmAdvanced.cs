@@ -135,19 +135,19 @@ namespace PELDEBEX.Client.Workstation.ScanStation
 		}
 		#endregion
 
-		private void m_btnOK_Click(object o, EventArgs y)
+		private void m_btnOK_Click(object sender, EventArgs e)
 		{
 			DialogResult = DialogResult.OK;
 			m_ctrl.storeConfig();
 			Close();
 		}
 
-		private void m_btnCancel_Click(object o, EventArgs y)
+		private void m_btnCancel_Click(object sender, EventArgs e)
 		{
 			Close();
 		}
 
-		private void _OnLanguageChanged(object o, string y)
+		private void _OnLanguageChanged(object sender, string lang)
 		{
 			if (InvokeRequired) { BeginInvoke(new System.Action(_ApplyLanguageToUI)); return; }
 			_ApplyLanguageToUI();
