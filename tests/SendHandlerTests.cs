@@ -73,6 +73,31 @@ namespace PELDEBEX.Client.Tests
             }
         }
 
+        [Fact]
+        public void EachUploadOfASingleScanShowsItsProgressOnceAlsoWhenSentAgainAfterAFailure()
+        {
+            using (var env = new TestEnvironment())
+            {
+                var server = ServerProvider.Server;
+                var path = Path.Combine(env.ScanFolder, "a.pdf");
+                var carol = UserDB.Users().Single(u => u.Name == "Carol Clark");
+                var handler = new SendHandler(new object[] { new FileNameHelper(path) }, new[] { Bob, carol });
+                Assert.ThrowsAny<IOException>(() => handler.Send(new SendArgs(handler.Items, handler.Users), null));
+
+                File.WriteAllBytes(path, new byte[300 * 1024]);
+                int reported = 0, shown = 0;
+                EventHandler<FileTransferEventArgs> count = (s, e) => Interlocked.Increment(ref reported);
+                server.ScanDB.OnProgress += count;
+                handler.WorkerProgress += (s, progress, goal, message) => shown++;
+                handler.Send(new SendArgs(handler.Items, handler.Users), null);
+                server.ScanDB.OnProgress -= count;
+
+                Assert.Equal(2, server.ScanDB.ScansFromUserId(Bob.Id).Length + server.ScanDB.ScansFromUserId(carol.Id).Length);
+                Assert.True(reported >= 2);
+                Assert.Equal(reported, shown);
+            }
+        }
+
         private static SendHandler Send(string[] files, UserItem user)
         {
             var handler = new SendHandler(files.Select(f => (object)new FileNameHelper(f)).ToArray(), new[] { user });

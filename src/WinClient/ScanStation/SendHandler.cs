@@ -57,11 +57,6 @@ namespace PELDEBEX.Client.Workstation.ScanStation
 
             this._db = this._client.ScanDB;
 
-            if (!showProgress)
-            {
-                this._db.OnProgress += this.ScanHelperOnProgress;
-            }
-
             for (var i = 0; i < param.Items.Length; i++)
             {
                 var fileName = ((FileNameHelper) param.Items[i]).FileName;
@@ -145,6 +140,11 @@ namespace PELDEBEX.Client.Workstation.ScanStation
                                  };
 
                     Guid idNew;
+                    if (!showProgress)
+                    {
+                        this._db.OnProgress += this.ScanHelperOnProgress;
+                    }
+
                     try
                     {
                         idNew = this._db.Insert(longScan, relates);
