@@ -47,5 +47,31 @@ namespace PELDEBEX.Client.Tests
                 }
             }
         }
+
+        [Fact]
+        public void AfterANewClientTheClientChoiceIsOpenAgainWhenBackLeadsToAnExistingClient()
+        {
+            using (var env = new TestEnvironment())
+            using (var wizard = new frmWizard(new[] { env.AddImage("a.jpeg") }))
+            {
+                wizard.Show();
+                var next = Ui.Find<Button>(wizard, "btnNext");
+                var existingClient = Ui.Find<CheckBox>(wizard, "m_chkExistingClient");
+                Ui.Find<TextBox>(wizard, "m_txtFirstName").Text = "Mary";
+                Ui.Find<TextBox>(wizard, "m_txtLastName").Text = "Jones";
+                Ui.Find<TextBox>(wizard, "txtPolicyNumber").Text = "POL-1001";
+                next.PerformClick();
+                Assert.False(existingClient.Enabled);
+
+                Ui.Find<Button>(wizard, "btnBack").PerformClick();
+                Ui.Find<TextBox>(wizard, "m_txtFirstName").Text = "John";
+                Ui.Find<TextBox>(wizard, "m_txtLastName").Text = "Smith";
+                next.PerformClick();
+
+                Assert.True(existingClient.Enabled);
+                Assert.True(existingClient.Checked);
+                Assert.True(Ui.Find<CheckBox>(wizard, "m_chkNewClientAndPolicy").Enabled);
+            }
+        }
     }
 }

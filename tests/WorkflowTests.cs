@@ -64,6 +64,27 @@ namespace PELDEBEX.Client.Tests
             }
         }
 
+        [Fact]
+        public void OnlyTheChosenClientCountsAsAParticipantAlsoWhenMatchingRunsAgain()
+        {
+            using (var env = new TestEnvironment())
+            {
+                var server = ServerProvider.Server;
+                var otherSmith = server.ContactDB.Insert(new ContactLong { Contact = new Contact { FirstName = "John", LastName = "Smith" } });
+                var workflow = Match(env, "John", "Smith", "POL-1001");
+                workflow.ClientId = otherSmith;
+                workflow.Run();
+
+                var rematched = Match(env, "John", "Smith", "POL-1001");
+                rematched.LastName = "Doe";
+                rematched.MatchBasicInfo();
+                rematched.Run();
+
+                var policy = Assert.Single(server.ProjectDB.Projects());
+                Assert.Equal(new[] { JohnSmith, otherSmith, JohnDoe }, server.ProjectDB.Participants(policy.Id).Select(p => p.Id));
+            }
+        }
+
         private static Workflow Match(TestEnvironment env, string firstName, string lastName, string policyNumber)
         {
             var workflow = new Workflow(new[] { env.AddImage(Guid.NewGuid().ToString("N") + ".jpeg") })

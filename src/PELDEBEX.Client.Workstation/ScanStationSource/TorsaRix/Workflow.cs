@@ -26,6 +26,7 @@ namespace PELDEBEX.Client.Workstation.ScanStation.TorsaRix
         static readonly ILogger Log = AppLogger.CreateLogger(System.Reflection.MethodInfo.GetCurrentMethod()?.DeclaringType);
 
         IClientImpl _clientImpl;
+        readonly List<Guid> _participantClientIds = new List<Guid>();
         public IList<string> Files { get; private set; }
 
         public const string TorsaRixCompanyTypeKey = "torsarix_company_type";
@@ -38,7 +39,7 @@ namespace PELDEBEX.Client.Workstation.ScanStation.TorsaRix
 
         // This is a boolean flag to determine wether we should create a new participant for the
         //  policy or just use the exising one
-        public bool IsClientParticipant { get; set; }
+        public bool IsClientParticipant { get { return IsExistingPolicy && _participantClientIds.Contains(ClientId); } }
 
         public string FirstName { get; set; }
         public string LastName { get; set; }
@@ -102,6 +103,7 @@ namespace PELDEBEX.Client.Workstation.ScanStation.TorsaRix
 
             IsExistingClient = (contacts.Count != 0);
             MatchList.Clear();
+            _participantClientIds.Clear();
 
             foreach (ContactItem contact in contacts)
             {
@@ -109,7 +111,7 @@ namespace PELDEBEX.Client.Workstation.ScanStation.TorsaRix
                 {
                     if (existingParticipantIds.Contains(contact.IfSystem ? contact.ContactSystemId : contact.Id))
                     {
-                        IsClientParticipant = true;
+                        _participantClientIds.Add(contact.Id);
                     }
                 }
 

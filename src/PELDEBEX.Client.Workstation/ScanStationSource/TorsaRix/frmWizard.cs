@@ -289,7 +289,10 @@ namespace PELDEBEX.Client.Workstation.ScanStation.TorsaRix
 			if (oArgs.Page == m_pgClients)
 			{
 				if( m_oWorkflow.IsExistingClient )
+				{
+					m_chkExistingClient.Enabled = m_chkNewClientAndPolicy.Enabled = m_optExistingPolicy.Enabled = m_optNewPolicy.Enabled = true;
 					m_chkExistingClient.Checked = true;
+				}
 				else
 				{
 					m_chkNewClientAndPolicy.Checked = true;
