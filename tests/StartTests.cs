@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using PELDEBEX.Client.Framework.Modules;
@@ -24,6 +25,16 @@ namespace PELDEBEX.Client.Tests
                 Assert.IsType<ScanViewer>(Ui.Field<object>(main, "m_viewer"));
                 var users = Assert.IsType<BusinessPanel>(Ui.Field<object>(main, "m_businessPanel"));
                 Assert.Contains("Sales", users.Tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
+
+                // Closing the window releases the module's bar, dock and popup menu managers.
+                var disposed = 0;
+                foreach (var name in new[] { "m_barManager", "m_dockManager", "m_popupViewMode" })
+                {
+                    Ui.Field<Component>(main, name).Disposed += (s, e) => disposed++;
+                }
+
+                frm.Dispose();
+                Assert.Equal(3, disposed);
             }
         }
     }

@@ -206,6 +206,7 @@ namespace PELDEBEX.Client.Workstation.ScanStation
             {
                 m_ctrlFolderView.Dispose();
                 m_ctrlFileView.Dispose();
+                _focusTimer.Dispose();
 
                 if (components != null) components.Dispose();
             }

@@ -583,6 +583,7 @@ namespace PELDEBEX.Client.Workstation.ScanStation
                 ModuleInfoCollection.OnModuleDisposing(this, LanguageService.GetString(LanguageItemCollection.Main.CtrlMainName));
                 LanguageService.LanguageChanged -= LanguageService_LanguageChanged;
                 ModuleInfoCollection.OnModuleDisposed(this);
+                if (components != null) components.Dispose();
             }
             base.Dispose(disposing);
 
