@@ -89,6 +89,12 @@ namespace PELDEBEX.Client.Tests
                 // The focused file is reported on the UI thread.
                 Assert.NotEmpty(threads);
                 Assert.All(threads, id => Assert.Equal(Thread.CurrentThread.ManagedThreadId, id));
+
+                // A list disposed while its focus timer runs stops the timer.
+                Ui.Find<ListView>(list, "listFiles").Items[image].Selected = true;
+                list.Dispose();
+                Ui.Pump(100);
+                Assert.False(Ui.Field<System.Timers.Timer>(list, "_focusTimer").Enabled);
             }
         }
 
@@ -251,6 +257,8 @@ namespace PELDEBEX.Client.Tests
                             () => Invoke(advanced, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(advanced.Links[0])),
                             options =>
                             {
+                                Assert.Equal("JPEG Codec", options.Text);
+                                Assert.Equal("JPEG Codec", Ui.Find<Control>(options, "m_grpOptions").Text);
                                 Ui.Find<TrackBar>(options, "m_sliderJpegQuality").Value = 40;
                                 Ui.Find<CheckBox>(options, "m_chkProgressive").Checked = true;
                                 Ui.Find<Button>(options, "m_btnOK").PerformClick();

@@ -157,8 +157,8 @@ namespace PELDEBEX.Client.Workstation.ScanStation
 		{
 			m_btnOK.Text = PELDEBEX.Client.Language.LanguageService.GetString("Common.OK");
 			m_btnCancel.Text = PELDEBEX.Client.Language.LanguageService.GetString("Common.Cancel");
-			m_grpOptions.Text = PELDEBEX.Client.Language.LanguageService.GetString("Client.ScanFrm.OptionsGroup.Text");
-			this.Text = PELDEBEX.Client.Language.LanguageService.GetString("Client.ScanFrm.OptionsDialog.Title");
+			m_grpOptions.Text = m_ctrl.Title;
+			this.Text = m_ctrl.Title;
 		}
 	}
 }
