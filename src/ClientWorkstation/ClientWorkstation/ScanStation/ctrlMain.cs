@@ -223,6 +223,8 @@ namespace PELDEBEX.Client.Workstation.ScanStation {
                 SetButtons(false);
             } catch (Exception ex) {
                 m_logger.Error("Failed to show scanner interface!", ex);
+                msg = LanguageService.GetString("Form.Workstation.ScanStation.ctrlMain.Scan.Message.3");
+                PELDEBEXMessageBox.Show(string.Format(msg, Config.Scan.Scanner));
             }
         }
 
@@ -336,6 +338,7 @@ namespace PELDEBEX.Client.Workstation.ScanStation {
                 string msg = LanguageService.GetString("Form.Workstation.ScanStation.ctrlMain.MergeImages.Message");
                 string caption = LanguageService.GetString("Form.Workstation.ScanStation.ctrlMain.MergeImages.Caption");
                 PELDEBEXMessageBox.Show(this, msg, caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                m_lastSaveList.Clear();
                 return;
             }
             m_ctrlScanList.RefreshFile(args.SaveTo);
@@ -639,6 +642,7 @@ namespace PELDEBEX.Client.Workstation.ScanStation {
                 m_twainLoader.OnAcquireDone -= m_twainLoader_OnAcquireDone;
                 m_twainLoader.OnAcquireTerminated -= m_twainLoader_OnAcquireTerminated;
                 ModuleInfoCollection.OnModuleDisposed(this, null);
+                if (components != null) components.Dispose();
             }
             
             base.Dispose(disposing);

@@ -41,7 +41,7 @@ namespace PELDEBEX.Client.Workstation.ScanStation
 			panTextSmall.AutoSize = StatusBarPanelAutoSize.Contents;
 			panDate.AutoSize = StatusBarPanelAutoSize.Contents;
 			panProgress.MinWidth = 0;
-			panDate.ToolTipText = DateTime.UtcNow.ToShortTimeString();
+			panDate.ToolTipText = DateTime.Now.ToShortTimeString();
 			panDate.Text = DateTime.Today.ToLongDateString();
 
 			sb.ShowPanels = true;
@@ -126,7 +126,9 @@ namespace PELDEBEX.Client.Workstation.ScanStation
 				r.Bottom = sbdevent.Bounds.Bottom;
 				r.Right = sbdevent.Bounds.Right;
 
-				pbProgress.InterfaceITHBControl.Draw(g.GetHdc(), r);
+				IntPtr hdc = g.GetHdc();
+				pbProgress.InterfaceITHBControl.Draw(hdc, r);
+				g.ReleaseHdc(hdc);
 				boundsProgress = sbdevent.Bounds;
 			}
 		}

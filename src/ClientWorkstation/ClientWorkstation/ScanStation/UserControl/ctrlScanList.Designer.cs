@@ -22,6 +22,7 @@ namespace PELDEBEX.Client.Workstation.ScanStation
             {
                 m_folderView.Dispose();
                 m_fileView.Dispose();
+                m_timerKeyUpChangeSelection.Dispose();
                 if (components != null)
                 {
                     components.Dispose();
